@@ -1,0 +1,81 @@
+using System;
+using UnityEngine;
+
+public class ShootsController : MonoBehaviour
+{
+    /// <summary>
+    /// Контроллер выстрелов обеспечивает проверку необходимых условий: прямая видимость или дистанция
+    /// </summary>
+    public static ShootsController Instance;
+    private float ShootSoundRadius = 350; // радиус реагирования при выстрелах
+    public float sqrShootSoundRadius; 
+    private float FightingSoundRadius = 100; // радиус реагирования в остальных случаях
+    public float sqrFightSoundRadius;
+    private float k = 332 * 332; // величина дистанции при слышимости для 100% вероятности        
+    private float p = 1;
+    private float s = 1; // величина слышимости
+
+    public event Action<GameObject> Shoots; // стреляли
+    public event Action<GameObject> Death;
+
+    private void Awake()
+    {
+        Instance = this;
+        this.sqrShootSoundRadius = ShootSoundRadius * ShootSoundRadius;
+        this.sqrFightSoundRadius = FightingSoundRadius * FightingSoundRadius;
+    }
+
+    public bool CheckDistance(Transform tform1, Transform tform2)
+    {
+        float distance = (tform1.position - tform2.position).sqrMagnitude;
+        // Within 332*sqrt(s) units p stays above zero and the shot is always heard. Example with s
+        // = 1: at 166 units p = 1 - 27556/110224 = 0.75, so it is heard; at 400 units p is about
+        // -0.45, so it is heard about 55% of the time.
+        p = 1 - distance / (k * s);
+
+        // When p is negative, it is heard with probability 1 - |p|, so at -1 or below it is almost
+        // never heard.
+        if (p > 0 || UnityEngine.Random.Range(0f, 1f) >= Mathf.Abs(p))
+        {
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+    }
+
+    public bool CheckDistanceAfterDeath(Transform tform1, Transform tform2)
+    {
+        float distance = (tform1.position - tform2.position).sqrMagnitude;
+
+        // This is compared with the squared radius, so 100 units gives 10000.
+        if (distance <= sqrFightSoundRadius)
+        {
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+    }
+
+    public void CheckPedestriansAfterShooting(Transform tform, float strength = 1)
+    {
+        // This has to be set before Shoots is raised, because listeners calling CheckDistance read
+        // s for the shot now being handled.
+        s = strength;
+        if (Shoots != null)
+        {
+            Shoots(tform.gameObject);
+        }
+    }
+
+    public void CheckPedestriansAfterDeath(GameObject sender)
+    {
+        if (Death != null)
+        {
+            Death(sender);
+        }
+    }
+}
