@@ -1,0 +1,4 @@
+public class MoneyCash : Cash
+{
+    public int CountMoney = 100;
+}

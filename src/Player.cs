@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Player : MonoBehaviour
+{
+    public static CharacterInfo Info;
+
+    void Awake()
+    {
+        Info = GetComponent<CharacterInfo>();
+    }
+}

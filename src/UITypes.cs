@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public interface IController
+{
+}
+
+/// <summary>
+/// Description of one item category.
+/// </summary>
+public class CategoryData
+{
+}
+
+public enum BonusType
+{
+    ByTime
+}

@@ -1,0 +1,5 @@
+public class WeaponCash : Cash
+{
+    public WeaponsKinds TypeWeapon;
+    public int ammo = 12;
+}
