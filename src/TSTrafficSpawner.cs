@@ -134,6 +134,12 @@ public class TSTrafficSpawner : MonoBehaviour
             count++;
         }
 
+        // The last point reserved below lies past the run, so it has to be free as well.
+        if (currentLane.points[i + count].reservationID != 0)
+        {
+            return false;
+        }
+
         // The car faces along the segment at the middle of the run. It sits at that point, 0.1
         // lower and one unit back along that direction.
         var angle = Quaternion.LookRotation(currentLane.points[i + (count / 2) + 1].point - currentLane.points[i + (count / 2)].point);

@@ -111,6 +111,7 @@ namespace TrafficLightSpace
             tmpLightsList.Add(light);
 
             this.info.lights = tmpLightsList.ToArray();
+            this.info.CountLights = this.info.lights.Length;
         }
 
         #endregion

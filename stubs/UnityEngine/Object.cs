@@ -42,6 +42,10 @@ namespace UnityEngine
             Engine.destroys.Add((obj, Time.time + delay));
         }
 
+        /// <summary>The active components of type T, for a host to find what scripts made.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Component =>
+            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
+
         public static T Instantiate<T>(T original) where T : Object
         {
             var go = original as GameObject ?? (original as Component).gameObject;
