@@ -301,6 +301,7 @@ public class PedestrianController : WalkerController
         ci.MoveControl.Info.TypeMove = moveType;
         AI.TypeMove = moveType;
         targetTransform = __target;
+        target = __target.gameObject;
         // Starts immediately. It is cancelled on giving up the fight or on running away.
         InvokeRepeating(nameof(CheckDistance), 0, 0.5f);
     }

@@ -32,7 +32,7 @@ namespace UnityEngine
     public static class Physics
     {
         /// <summary>The nearest hit of the ray on the boxes of active colliders; a box the ray
-        /// starts inside is not hit, as in the engine.</summary>
+        /// starts in or on is not hit, as in the engine.</summary>
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
             hitInfo = default;
@@ -45,7 +45,7 @@ namespace UnityEngine
                 bool inside = true;
                 foreach (var (o, d, l, h) in new[] { (origin.x, dir.x, lo.x, hi.x), (origin.y, dir.y, lo.y, hi.y), (origin.z, dir.z, lo.z, hi.z) })
                 {
-                    inside &= o > l && o < h;
+                    inside &= o >= l && o <= h;
                     if (d == 0)
                     {
                         if (o < l || o > h) far = -1;
