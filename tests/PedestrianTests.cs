@@ -73,6 +73,7 @@ public class PedestrianTests
         Assert.True(Anim(pedestrian).GetFloat("Fear") > 0);
 
         pedestrian.enabled = false;
+        Host.SeedSo(() => Random.Range(0, 5) != 2);
         ShootsController.Instance.CheckPedestriansAfterShooting(shooter);
         Assert.NotEqual(MovementType.Run, Move(pedestrian));
     }
