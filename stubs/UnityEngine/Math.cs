@@ -127,7 +127,7 @@ namespace UnityEngine
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 
         /// <summary>max is included.</summary>
-        public static float Range(float min, float max) => min + (float)(rng.NextDouble() * (max - min));
+        public static float Range(float min, float max) => min + (float)(rng.Next(1 << 24 | 1) / (double)(1 << 24) * (max - min));
     }
 
     public static class Time
