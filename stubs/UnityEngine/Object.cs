@@ -241,10 +241,13 @@ namespace UnityEngine
                 if (s.live && s.started && !s.dying) Call(s, "Update", null);
             foreach (var i in invokes.ToArray())
             {
+                if (!invokes.Contains(i)) continue;
                 if (i.owner.destroyed) invokes.Remove(i);
-                if (i.owner.destroyed || Time.time < i.at || !invokes.Contains(i)) continue;
-                i.at += i.rate;
-                Call(i.owner, i.method, null);
+                else if (Time.time >= i.at)
+                {
+                    i.at += i.rate;
+                    Call(i.owner, i.method, null);
+                }
             }
             foreach (var r in routines.ToArray())
             {
