@@ -339,6 +339,7 @@ public class TSTrafficSpawner : MonoBehaviour
             for (int j = 1; j < curLane.CountPoints - 3; ++j)
             {
                 curPoint = curLane.points[j];
+                var pointIndex = j;
 
                 var isReserved = curPoint.reservationID != 0;
 
@@ -379,7 +380,7 @@ public class TSTrafficSpawner : MonoBehaviour
                         lane2 = curLane,
                         point2 = curPoint,
                         lane = i,
-                        point = j
+                        point = pointIndex
                     });
 
                     countPossiblePoints++;

@@ -24,7 +24,7 @@ public class LightTests
         Assert.True(renderer.GetComponent<TSTrafficLight>() == null);
         Assert.Same(lanePoint, light.pointsNormalLight[0].point2);
         Assert.Equal(TrafficLightType.Green, light.CurLightType);
-        Assert.Equal(light.trafficLightID, lanePoint.reservationID);
+        Assert.Equal(0, lanePoint.reservationID);
         Assert.Equal(0, connectorPoint.reservationID);
         Assert.False(connector.connectorReservedByTrafficLight);
         Assert.Equal((int)TrafficLightType.Green, light.View.material.GetInt(TypeColor));
@@ -33,6 +33,7 @@ public class LightTests
         connectorPoint.carwhoReserved = new GameObject("Car").AddComponent<TSNavigation>();
         Host.Frames(4.1f);
         Assert.Equal(TrafficLightType.Yellow, light.CurLightType);
+        Assert.Equal(light.trafficLightID, lanePoint.reservationID);
         Assert.Equal(light.trafficLightID, connectorPoint.reservationID);
         Assert.True(connector.connectorReservedByTrafficLight);
         Assert.Null(connectorPoint.carwhoReserved);
@@ -42,6 +43,7 @@ public class LightTests
         Assert.Equal((int)TrafficLightType.Red, light.View.material.GetInt(TypeColor));
         Host.Frames(4.1f);
         Assert.Equal(TrafficLightType.Green, light.CurLightType);
+        Assert.Equal(0, lanePoint.reservationID);
         Assert.Equal(1, light.lightToPlay);
     }
 

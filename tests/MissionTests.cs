@@ -55,7 +55,7 @@ public class MissionTests
     [Theory]
     [InlineData(TypeMissionMod.Timeline)]
     [InlineData(TypeMissionMod.Count)]
-    public void ThePlayersDeathFailsItAndOnlyATimelineReleasesTheTimer(TypeMissionMod mode)
+    public void ThePlayersDeathFailsItAndReleasesTheTimer(TypeMissionMod mode)
     {
         var mission = Start(mode, out var heard);
         Host.Frames(0.2f);
@@ -64,7 +64,8 @@ public class MissionTests
         AssertStarsReleased();
 
         var left = mission.info.CurrentTimer;
-        Host.Frames(0.2f);
-        Assert.Equal(mode == TypeMissionMod.Timeline, left == mission.info.CurrentTimer);
+        Host.Frames(1f);
+        Assert.Equal(left, mission.info.CurrentTimer);
+        Assert.Equal("failed", heard[1]);
     }
 }

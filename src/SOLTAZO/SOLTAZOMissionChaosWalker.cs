@@ -41,13 +41,9 @@ namespace SOLTAZO
         protected override void EndMission()
         {
             Player.Info.LifeControl.OnDeath -= PlayerIsDead;
-            // The timer is only released for Timeline missions; other modes keep it running and
-            // subscribed.
-            if (info.TypeMissionMod == TypeMissionMod.Timeline)
-            {
-                SOLTAZOTimeController.I.DeactivateTimer();
-                SOLTAZOTimeController.I.TimedEvent -= ChangeTime;
-            }
+            // The timer started by AddMission is released in every mode.
+            SOLTAZOTimeController.I.DeactivateTimer();
+            SOLTAZOTimeController.I.TimedEvent -= ChangeTime;
             // Ending always clears the stars and unfreezes the police system.
             PoliceController.Instance.Stars = 0;//Restore to zero the star count
             PoliceController.Instance.freezeStarTimer = false;//Releas system

@@ -38,8 +38,8 @@ namespace TrafficLightSpace
                     {
                         tli.CurLightType = tsl.lightType;
 
-                        // On green, points without a connector keep the light's id. Points with a
-                        // connector are freed, and their connector is released.
+                        // On green, every point is freed. Points with a connector also have their
+                        // connector released.
                         if (tli.CurLightType == TrafficLightType.Green)
                         {
                             for (int x = 0; x < tli.CountPointsNormalLight; ++x)
@@ -47,7 +47,7 @@ namespace TrafficLightSpace
                                 var point = tli.pointsNormalLight[x];
                                 if (point.isConnector == -1)
                                 {
-                                    point.point2.reservationID = tli.trafficLightID;
+                                    point.point2.reservationID = 0;
                                 }
                                 else
                                 {
