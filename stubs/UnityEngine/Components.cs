@@ -1,7 +1,6 @@
 // Stand-in for the engine: the built-in components the scripts call, holding their values; no
 // physics, rendering, animation or navigation runs here.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.Events;
 
 namespace UnityEngine
@@ -38,7 +37,7 @@ namespace UnityEngine
             hitInfo = default;
             float best = float.MaxValue;
             var dir = direction.normalized;
-            foreach (var c in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<Collider>())
+            foreach (var c in Object.FindObjectsOfType<Collider>())
             {
                 Vector3 lo = c.bounds.min, hi = c.bounds.max;
                 float near = 0, far = float.MaxValue;
