@@ -12,8 +12,8 @@ public class TSTrafficSpawner : MonoBehaviour
     {
         public int lane;
         public int point;
-        public TSLaneInfo lane2;
-        public TSPoints point2;
+        public TSLaneInfo laneInfo;
+        public TSPoints pointInfo;
     }
 
     #region Const
@@ -101,9 +101,8 @@ public class TSTrafficSpawner : MonoBehaviour
         pp = possiblePoints[num];
 
         var i = pp.point;
-        var minPointsToReserve = pp.lane;
-        var currentLane = pp.lane2;
-        var point1 = pp.point2;
+        var laneIndex = pp.lane;
+        var currentLane = pp.laneInfo;
 
         var dist = i > 0 ? currentLane.points[i - 1].distanceToNextPoint - currentLane.points[i].distanceToNextPoint : 0;
         var count = 0;
@@ -147,7 +146,7 @@ public class TSTrafficSpawner : MonoBehaviour
         AI.Rigid.velocity = TransEx.V3Zero;
         AI.Rigid.angularVelocity = TransEx.V3Zero;
 
-        car.TF.position = manager.lanes[minPointsToReserve].points[i + count / 2].point - TransEx.V3Up * 0.1f - angle * TransEx.V3Forward;
+        car.TF.position = manager.lanes[laneIndex].points[i + count / 2].point - TransEx.V3Up * 0.1f - angle * TransEx.V3Forward;
 
         car.TF.rotation = angle;
 
@@ -163,25 +162,23 @@ public class TSTrafficSpawner : MonoBehaviour
             pointx = currentLane.points[i + x];
             pointx.reservationID = nav.myID;
 
-            var temp = new TSNavigation.TSReservedPoints
+            nav.reservedPoints.Enqueue(new TSNavigation.TSReservedPoints
             {
                 point = pointx,
                 connector = null
-            };
-
-            nav.reservedPoints.Enqueue(temp);
+            });
         }
 
 
         nav.currentWaypoint = i + count;
-        nav.currentLane = minPointsToReserve;
+        nav.currentLane = laneIndex;
         nav.currentWaypointOnCar = i;
         nav.previousWaypointSteer = i;
 
         nav.waypoints = currentLane.points;
         nav.lastWaypoints = nav.waypoints;
 
-        nav.currentMaxSpeed = manager.lanes[minPointsToReserve].maxSpeed;
+        nav.currentMaxSpeed = manager.lanes[laneIndex].maxSpeed;
 
         AI.brakeSpeeds.Clear();
         AI.currentConnector = null;
@@ -377,8 +374,8 @@ public class TSTrafficSpawner : MonoBehaviour
                 {
                     possiblePoints.Add(new PointsIndex
                     {
-                        lane2 = curLane,
-                        point2 = curPoint,
+                        laneInfo = curLane,
+                        pointInfo = curPoint,
                         lane = i,
                         point = pointIndex
                     });
@@ -462,9 +459,9 @@ public class TSTrafficSpawner : MonoBehaviour
         // Both timers shrink with movement: 1 - moved² / despawnRadius². Moving 8.5 with radius 85
         // gives 0.99. Moving RadiusDespawn or more in one frame triggers both checks at once, as
         // can the first frame, since prevTargPos starts at the origin.
-        var distWeigth = 1f - diffDist * invSqrDespawnDist;
+        var distWeight = 1f - diffDist * invSqrDespawnDist;
 
-        despawnTimer *= distWeigth;
+        despawnTimer *= distWeight;
 
         if (despawnTimer <= 0)
         {
@@ -497,7 +494,7 @@ public class TSTrafficSpawner : MonoBehaviour
             despawnTimer -= TimeManager.TimeDeltaTime;
         }
 
-        spawnTimer *= distWeigth;
+        spawnTimer *= distWeight;
         if (spawnTimer <= 0)
         {
             spawnTimer = SpawnTime;
@@ -517,15 +514,15 @@ public class TSTrafficSpawner : MonoBehaviour
                     return;
                 }
 
-                // a is the smaller of free slots and pooled cars, so at most that many placements
+                // attempts is the smaller of free slots and pooled cars, so at most that many placements
                 // are tried.
-                int canbedactivated = this.MaxObjects < countActiveObjs ? 0 : this.MaxObjects - countActiveObjs;
-                int a = countDeactiveObjs > canbedactivated ? canbedactivated : countDeactiveObjs;
+                int canBeActivated = this.MaxObjects < countActiveObjs ? 0 : this.MaxObjects - countActiveObjs;
+                int attempts = countDeactiveObjs > canBeActivated ? canBeActivated : countDeactiveObjs;
                 var index = 0;
 
                 // A car that fails placement stays at its index, and the next pooled car is tried.
                 // The loop ends when attempts or candidates run out.
-                for (int i = a - 1; i >= 0 && countPossiblePoints > 0; --i)
+                for (int i = attempts - 1; i >= 0 && countPossiblePoints > 0; --i)
                 {
                     t_obj = DeactiveObjs[index];
 
@@ -533,7 +530,7 @@ public class TSTrafficSpawner : MonoBehaviour
                     {
                         ActiveObjs.Add(t_obj);
                         DeactiveObjs.RemoveAt(index);
-                        canbedactivated--;
+                        canBeActivated--;
                     }
                     else
                     {
