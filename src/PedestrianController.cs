@@ -33,7 +33,7 @@ public class PedestrianController : WalkerController
 
     private Damager damager;
     public ParticleSystem Blood;
-    private static float[] mass = new float[] { 0.5f, 0.6f, 0.7f };
+    private static float[] animatorValues = new float[] { 0.5f, 0.6f, 0.7f };
 
     public float MoveSpeed
     {
@@ -106,10 +106,10 @@ public class PedestrianController : WalkerController
         sqrDistance = distance * distance;
         // Flee threshold as a share of full health. With Health 100, a woman flees at HP 50 or
         // less and a man at 25 or less.
-        koef = hpControl.isWoman ? 2 : 4;
+        fleeDivisor = hpControl.isWoman ? 2 : 4;
     }
 
-    private int koef;
+    private int fleeDivisor;
     private Healther hpControl;
 
     /// <summary>
@@ -122,10 +122,10 @@ public class PedestrianController : WalkerController
         hpControl.OnDeath -= ViewBlood;
         ShootsController.Instance.CheckPedestriansAfterDeath(gameObject);
         Blood.gameObject.SetActive(true);
-        var temp = selfTransform.position;
+        var bloodPosition = selfTransform.position;
         // Places the blood 0.2 units above the ground found under the pedestrian.
-        temp.y = ControllerTerrain.GetHeightByRaycast(ref temp) + 0.2f;
-        Blood.gameObject.transform.position = temp;
+        bloodPosition.y = ControllerTerrain.GetHeightByRaycast(ref bloodPosition) + 0.2f;
+        Blood.gameObject.transform.position = bloodPosition;
         // Detached so the blood effect is not destroyed along with the pedestrian three seconds
         // later.
         Blood.gameObject.transform.SetParent(null);
@@ -153,7 +153,7 @@ public class PedestrianController : WalkerController
                 StartCoroutine(StartNextAnimation(ActionType.Activity));
                 break;
             case ActionType.Fighting:
-                if (hpControl.HP <= hpControl.Health / koef && actionType != ActionType.Runaway)
+                if (hpControl.HP <= hpControl.Health / fleeDivisor && actionType != ActionType.Runaway)
                 {
                     RunawayFromDanger(targetTransform, false);
                 }
@@ -181,15 +181,15 @@ public class PedestrianController : WalkerController
             return;
         }
 
-        if (hpControl.HP <= hpControl.Health / koef)
+        if (hpControl.HP <= hpControl.Health / fleeDivisor)
         {
             RunawayFromDanger(targetTransform, true);
             return;
         }
-        var temp = targetTransform.position - selfTransform.position;
+        var toTarget = targetTransform.position - selfTransform.position;
         // Distances are compared squared to avoid a square root. 1.1025 × 10 ≈ 11.03, so beyond
         // about 3.32 units the pedestrian gives up the fight and idles.
-        if (temp.sqrMagnitude >= sqrDistance * 10)
+        if (toTarget.sqrMagnitude >= sqrDistance * 10)
         {
             CancelInvoke(nameof(CheckDistance));
             StopAllAnimations();
@@ -199,7 +199,7 @@ public class PedestrianController : WalkerController
             AI.TypeMove = moveType;
             Further();
         }
-        else if (temp.sqrMagnitude >= sqrDistance * 1.25f)
+        else if (toTarget.sqrMagnitude >= sqrDistance * 1.25f)
         {
             StopFighting();
             Running();
@@ -293,15 +293,15 @@ public class PedestrianController : WalkerController
         SetNextStep();
     }
 
-    public void StartFighting(Transform __target)
+    public void StartFighting(Transform opponent)
     {
         StopAllCoroutines();
         StopAllAnimations();
         moveType = MovementType.Idle;
         ci.MoveControl.Info.TypeMove = moveType;
         AI.TypeMove = moveType;
-        targetTransform = __target;
-        target = __target.gameObject;
+        targetTransform = opponent;
+        target = opponent.gameObject;
         // Starts immediately. It is cancelled on giving up the fight or on running away.
         InvokeRepeating(nameof(CheckDistance), 0, 0.5f);
     }
@@ -327,29 +327,28 @@ public class PedestrianController : WalkerController
     /// Ignored while already fighting. Otherwise fight or flee with equal odds, since Range(0, 2)
     /// returns 0 or 1.
     /// </summary>
-    public void CheckStateAfterPunch(Transform __target)
+    public void CheckStateAfterPunch(Transform attacker)
     {
         if (actionType != ActionType.Fighting)
         {
             if (UnityEngine.Random.Range(0, 2) == 1)
             {
-                StartFighting(__target);
+                StartFighting(attacker);
             }
             else
             {
                 StopFighting();
-                RunawayFromDanger(__target, false);
+                RunawayFromDanger(attacker, false);
             }
         }
     }
 
     /// <summary>
-    /// Sets the parameter to one of the values in mass, chosen uniformly.
+    /// Sets the parameter to one of the values in animatorValues, chosen uniformly.
     /// </summary>
     private void SetAnimator(string tag, int minRange, int maxRange, float step, float baseValue = 0)
     {
-        var temp = mass[UnityEngine.Random.Range(0, mass.Length)];
-        animator.SetFloat(tag, temp);
+        animator.SetFloat(tag, animatorValues[UnityEngine.Random.Range(0, animatorValues.Length)]);
     }
 
     private void SetAnimator(string tag, float value)
@@ -405,8 +404,7 @@ public class PedestrianController : WalkerController
         if (actionType != ActionType.Talking)
         {
             // Odd values are 50 of the 100 possible, so a talk is accepted half the time.
-            var temp = Random.Range(0, 100);
-            if (temp % 2 == 1)
+            if (Random.Range(0, 100) % 2 == 1)
             {
                 target = companion;
                 actionType = ActionType.Talking;
