@@ -9,27 +9,27 @@ public class CollisionManager
 		if(carInfo==null) return;
 		if (!carInfo.Controller.IsCarRiding()) return;
 		var carVel = carInfo.RB.velocity;
-		var s = (float) Math.Sqrt(carVel.x*carVel.x + carVel.y*carVel.y + carVel.z*carVel.z);
+		var speed = (float) Math.Sqrt(carVel.x*carVel.x + carVel.y*carVel.y + carVel.z*carVel.z);
 		var isPlayer = character.GO == Player.Info.GO;
 		if (isPlayer)
 		{
-			if (s >= 3)
+			if (speed >= 3)
 			{
-				character.LifeControl.TakeDamage((int)Mathf.Clamp(s, 0, 20), inFront: true, whoAttacker: carInfo.GO);
+				character.LifeControl.TakeDamage((int)Mathf.Clamp(speed, 0, 20), inFront: true, whoAttacker: carInfo.GO);
 				character.Character.FallBackAndGetUp();
 			}
 		}
 		else
 		{
-			if (s >= 1.5)
+			if (speed >= 1.5)
 			{
 				// Bystanders take 5 damage per unit of speed, capped at 100: speed 8 gives 40.
-				character.LifeControl.TakeDamage((int)Mathf.Clamp(s * 5, 0, 100), inFront: true, whoAttacker: carInfo.GO);
+				character.LifeControl.TakeDamage((int)Mathf.Clamp(speed * 5, 0, 100), inFront: true, whoAttacker: carInfo.GO);
 				character.Character.FallBackAndGetUp();
 				if (PlayerController.I.CarControl.IsPlayerCar(carInfo))
 				{
 					// Uses health after this hit. Speed 5 at health 50 adds 2 stars, capped at 20.
-					PoliceController.Instance.AddCrimeStar((int) (20f*(s>character.LifeControl.Health? 1f : s/(character.LifeControl.Health))));
+					PoliceController.Instance.AddCrimeStar((int) (20f*(speed>character.LifeControl.Health? 1f : speed/(character.LifeControl.Health))));
 				}
 			}
 		}

@@ -11,9 +11,9 @@ public class ShootsController : MonoBehaviour
     public float sqrShootSoundRadius; 
     private float FightingSoundRadius = 100; // радиус реагирования в остальных случаях
     public float sqrFightSoundRadius;
-    private float k = 332 * 332; // величина дистанции при слышимости для 100% вероятности        
-    private float p = 1;
-    private float s = 1; // величина слышимости
+    private float sqrSureHearingDistance = 332 * 332; // величина дистанции при слышимости для 100% вероятности        
+    private float hearingChance = 1;
+    private float loudness = 1; // величина слышимости
 
     public event Action<GameObject> Shoots; // стреляли
     public event Action<GameObject> Death;
@@ -25,17 +25,17 @@ public class ShootsController : MonoBehaviour
         this.sqrFightSoundRadius = FightingSoundRadius * FightingSoundRadius;
     }
 
-    public bool CheckDistance(Transform tform1, Transform tform2)
+    public bool CheckDistance(Transform listener, Transform source)
     {
-        float distance = (tform1.position - tform2.position).sqrMagnitude;
-        // Within 332*sqrt(s) units p stays above zero and the shot is always heard. Example with s
-        // = 1: at 166 units p = 1 - 27556/110224 = 0.75, so it is heard; at 400 units p is about
-        // -0.45, so it is heard about 55% of the time.
-        p = 1 - distance / (k * s);
+        float distance = (listener.position - source.position).sqrMagnitude;
+        // Within 332*sqrt(loudness) units hearingChance stays above zero and the shot is always
+        // heard. Example with loudness 1: at 166 units hearingChance = 1 - 27556/110224 = 0.75, so
+        // it is heard; at 400 units it is about -0.45, so it is heard about 55% of the time.
+        hearingChance = 1 - distance / (sqrSureHearingDistance * loudness);
 
-        // When p is negative, it is heard with probability 1 - |p|, so at -1 or below it is almost
-        // never heard.
-        if (p > 0 || UnityEngine.Random.Range(0f, 1f) >= Mathf.Abs(p))
+        // When hearingChance is negative, it is heard with probability 1 - |hearingChance|, so at
+        // -1 or below it is almost never heard.
+        if (hearingChance > 0 || UnityEngine.Random.Range(0f, 1f) >= Mathf.Abs(hearingChance))
         {
             return true;
         }
@@ -45,9 +45,9 @@ public class ShootsController : MonoBehaviour
         }
     }
 
-    public bool CheckDistanceAfterDeath(Transform tform1, Transform tform2)
+    public bool CheckDistanceAfterDeath(Transform listener, Transform source)
     {
-        float distance = (tform1.position - tform2.position).sqrMagnitude;
+        float distance = (listener.position - source.position).sqrMagnitude;
 
         // This is compared with the squared radius, so 100 units gives 10000.
         if (distance <= sqrFightSoundRadius)
@@ -60,14 +60,14 @@ public class ShootsController : MonoBehaviour
         }
     }
 
-    public void CheckPedestriansAfterShooting(Transform tform, float strength = 1)
+    public void CheckPedestriansAfterShooting(Transform shooter, float strength = 1)
     {
         // This has to be set before Shoots is raised, because listeners calling CheckDistance read
-        // s for the shot now being handled.
-        s = strength;
+        // loudness for the shot now being handled.
+        loudness = strength;
         if (Shoots != null)
         {
-            Shoots(tform.gameObject);
+            Shoots(shooter.gameObject);
         }
     }
 
