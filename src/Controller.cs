@@ -110,14 +110,14 @@ public class Controller<T> : IController
             : -1;
     }
 
-    public void SetCategory(int __categoryID = 0)
+    public void SetCategory(int newCategoryID = 0)
     {
         // Without ItemsList the call does nothing and no events fire.
         if (ItemsList != null)
         {
             // An unknown ID falls back to -1 instead of throwing on lookup.
-            categoryID = ItemsList.ContainsKey(__categoryID)
-                ? __categoryID
+            categoryID = ItemsList.ContainsKey(newCategoryID)
+                ? newCategoryID
                 : -1;
 
             OnChange();

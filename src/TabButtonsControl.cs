@@ -13,7 +13,7 @@ public class TabButtonsControl : IPanelElementUI
 	// Use this for initialization
 	void Awake ()
     {
-        Signing();
+        SubscribeButtons();
 	}
 
     private void OnEnable()
@@ -27,7 +27,7 @@ public class TabButtonsControl : IPanelElementUI
     }
 
 
-    private void Signing()
+    private void SubscribeButtons()
     {
         count = TabButtons.Length;
         for (int i = 0; i < count; i++)

@@ -15,9 +15,9 @@ public class TasksView : MonoBehaviour
         rect = GetComponent<RectTransform>();//Keeps a reference to the transform.
     }
 
-    public void SetModel(TasksModel __model)//Receives the model
+    public void SetModel(TasksModel newModel)//Receives the model
     {
-        model = __model;
+        model = newModel;
         // Completed tasks show the check image and gray text; open ones get black text.
         CompleteImage.gameObject.SetActive(model.isComplete);
         DescriptionText.text = model.Description;
