@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 public class CollisionManager
 {
@@ -8,8 +7,7 @@ public class CollisionManager
 		var carInfo = coll.gameObject.GetComponent<CarInfo>();
 		if(carInfo==null) return;
 		if (!carInfo.Controller.IsCarRiding()) return;
-		var carVel = carInfo.RB.velocity;
-		var speed = (float) Math.Sqrt(carVel.x*carVel.x + carVel.y*carVel.y + carVel.z*carVel.z);
+		var speed = carInfo.RB.velocity.magnitude;
 		var isPlayer = character.GO == Player.Info.GO;
 		if (isPlayer)
 		{
