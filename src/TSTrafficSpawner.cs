@@ -514,8 +514,8 @@ public class TSTrafficSpawner : MonoBehaviour
                     return;
                 }
 
-                // attempts is the smaller of free slots and pooled cars, so at most that many placements
-                // are tried.
+                // attempts is the smaller of free slots and pooled cars, so at most that many
+                // placements are tried.
                 int canBeActivated = this.MaxObjects < countActiveObjs ? 0 : this.MaxObjects - countActiveObjs;
                 int attempts = countDeactiveObjs > canBeActivated ? canBeActivated : countDeactiveObjs;
                 var index = 0;
